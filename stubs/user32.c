@@ -6,6 +6,7 @@
  * the hook procedure, on a thread of this library, as WM_KEYDOWN/WM_KEYUP with the Windows
  * virtual-key code of the key.
  */
+#include <poll.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <X11/Xlib.h>
@@ -23,6 +24,7 @@ static HOOKPROC hook_proc;
 static Display *ctl, *rec;	/* the recording connection is used by the hook thread alone */
 static XRecordContext context;
 static pthread_t thread;
+static volatile int recording;	/* from the server's start of data to its end of data */
 static int vk_of_keycode[256];
 
 static const unsigned long keysym_vk[][2] = {
@@ -59,7 +61,9 @@ static int vk_of_keysym(KeySym ks)
 
 static void on_record(XPointer unused, XRecordInterceptData *d)
 {
-	if (d->category == XRecordFromServer) {
+	if (d->category == XRecordStartOfData || d->category == XRecordEndOfData) {
+		recording = d->category == XRecordStartOfData;
+	} else if (d->category == XRecordFromServer) {
 		const unsigned char *ev = d->data;
 		int type = ev[0] & 0x7F, keycode = ev[1];
 		KBDLLHOOKSTRUCT k = {vk_of_keycode[keycode], keycode, 0, (int)d->server_time, 0};
@@ -69,9 +73,18 @@ static void on_record(XPointer unused, XRecordInterceptData *d)
 	XRecordFreeData(d);
 }
 
+/* Waits up to 100 ms for the recording connection, then hands what came to on_record. */
+static void process_replies(void)
+{
+	struct pollfd fd = {ConnectionNumber(rec), POLLIN, 0};
+	poll(&fd, 1, 100);
+	XRecordProcessReplies(rec);
+}
+
 static void *record_thread(void *unused)
 {
-	XRecordEnableContext(rec, context, on_record, NULL);
+	while (recording)
+		process_replies();
 	return NULL;
 }
 
@@ -99,6 +112,10 @@ void *SetWindowsHookEx(int idHook, HOOKPROC lpfn, void *hMod, int dwThreadId)
 	XFree(range);
 	XSync(ctl, False);
 	hook_proc = lpfn;
+	/* recording has started once the server says so: a disable can't overtake it then */
+	XRecordEnableContextAsync(rec, context, on_record, NULL);
+	while (!recording)
+		process_replies();
 	pthread_create(&thread, NULL, record_thread, NULL);
 	return &hook_proc;
 }
