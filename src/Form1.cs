@@ -655,16 +655,16 @@ namespace AquosRemocon
 				case -1:
 					break;
 				case 12:
-					SendVolume(iVolume + 1);
+					BtnVolUp_Click(null, null);
 					break;
 				case 13:
-					SendVolume(iVolume - 1);
+					BtnVolDown_Click(null, null);
 					break;
 				case 14:
-					aquosCtrl.Execute("CHUP", AquosMode.CommandFromForm1);
+					BtnChUp_Click(null, null);
 					break;
 				case 15:
-					aquosCtrl.Execute("CHDW", AquosMode.CommandFromForm1);
+					BtnChDown_Click(null, null);
 					break;
 				case 16:
 					// 次の有効な切替
