@@ -128,19 +128,24 @@ namespace AquosRemocon
                         }
                         ComPort = "";
                     }
+                    if (!bOK)
+                    {
+                        // An invalid port name: the command is dropped, not held.
+                        Command = "";
+                    }
                     if (Command.Length > 0)
                     {
                         Idle = false;
                     }
                 }
-                // Read outside the lock; safe only because Execute does not overwrite Command once
-                // Idle is false.
-                if (Command.Length > 0 && bOK)
+                // Command and ReqMode are read outside the lock; safe because Idle was set false
+                // under it, and Execute does not overwrite them once Idle is false.
+                if (!Idle)
                 {
                     if (ReqMode == AquosMode.CommandFromForm1)
                     {
                         // Form1 properties are set from this worker thread.
-                        Form1.Form1Instance.DspSendCommand = string.Format("[{0:8}]", Command);
+                        Form1.Form1Instance.DspSendCommand = string.Format("[{0,-8}]", Command);
                         Form1.Form1Instance.DspRespInfo = "";
                     }
                     // Every response gets one trailing space so the Substring below, which drops
@@ -181,8 +186,11 @@ namespace AquosRemocon
                                 break;
                         }
                         // Cleared in finally so a failed command is not retried on the next pass.
-                        Command = "";
-                        Idle = true;
+                        lock (syncObject)
+                        {
+                            Command = "";
+                            Idle = true;
+                        }
                     }
                 }
             }

@@ -159,9 +159,9 @@ namespace AquosRemocon
             }
 
             /// <summary>
-            /// Marked Cdecl in this declaration.
+            /// Called by the system with the stdcall (CALLBACK) convention.
             /// </summary>
-            [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+            [UnmanagedFunctionPointer(CallingConvention.StdCall)]
             public delegate IntPtr LowLevelKeyboardProc(
                 int nCode, IntPtr wParam, ref KBDLLHOOKSTRUCT lParam);
 

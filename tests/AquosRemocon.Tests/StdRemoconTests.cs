@@ -62,7 +62,7 @@ namespace AquosRemocon.Tests
 	public class AquosCtrlTests
 	{
 		[Fact]
-		public void NoPort_HoldsTheCommandUntilAPortIsGiven()
+		public void NoPort_SendsNothingUntilAPortIsGiven()
 		{
 			OnUiThread(() =>
 			{
@@ -73,7 +73,9 @@ namespace AquosRemocon.Tests
 					form.Show();
 					System.Threading.Thread.Sleep(300);
 					Assert.Empty(tv.Lines.FindAll(l => l.StartsWith("'")));
+					// as 設定's save does
 					form.aquosCtrl.PortChange(tv.Path);
+					form.SetButtons();
 					WaitFor(() => Find<Label>(form, "LbVolume").Text == "20");
 					Exit(form);
 				}
@@ -91,9 +93,19 @@ namespace AquosRemocon.Tests
 					var form = new Form1();
 					form.Show();
 					var ctrl = new AquosCtrl(tv.Path);
-					ctrl.Execute("POWR1", AquosMode.CommandFromForm1);
-					WaitFor(() => Find<TextBox>(form, "TxResp").Text.Length > 0);
-					Assert.NotEqual("OK", Find<TextBox>(form, "TxResp").Text);
+					// a shorter wait, for several rounds: the race below shows in some of them
+					Field<System.IO.Ports.SerialPort>(ctrl, "sport").ReadTimeout = 300;
+					for (int i = 0; i < 10; i++)
+					{
+						form.DspRespInfo = "";
+						ctrl.Execute("POWR1", AquosMode.CommandFromForm1);
+						// a request made while the command is in flight is discarded: the answer still goes to the main window
+						System.Threading.Thread.Sleep(100);
+						ctrl.Execute("VOLM?", AquosMode.CommandGetVolume);
+						WaitFor(() => Find<TextBox>(form, "TxResp").Text.Length > 0);
+						Assert.NotEqual("OK", Find<TextBox>(form, "TxResp").Text);
+						WaitFor(() => Field<bool>(ctrl, "Idle"));
+					}
 					ctrl.Dispose();
 					Exit(form);
 				}
