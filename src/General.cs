@@ -10,7 +10,7 @@ namespace AquosRemocon
         public const int constSelNum = 5;
         public const int constChNum = 12;
         /// <summary>
-        /// Must equal the btChannel array size in StdRemocon.
+        /// The size of the btChannel array in StdRemocon.
         /// </summary>
         public const int constChSelNum = constSelNum * constChNum;// = 60
         public const int constExtNum = 30;

@@ -34,13 +34,13 @@ namespace AquosRemocon
         }
 
         // INIファイルから読込んだデータの保存領域
-        private static InfSelButton[] btSel = new InfSelButton[5];
+        private static InfSelButton[] btSel = new InfSelButton[General.constSelNum];
         /// <summary>
         /// Five selector groups of 12 channels; index is sel * 12 + ch, so sel is 0-4 and ch 0-11.
         /// </summary>
-        private static InfCmdButton[] btChannel = new InfCmdButton[60];
-        private static InfCmdButton[] btExt = new InfCmdButton[30];
-        private static InfKey[] infkey=new InfKey[17];
+        private static InfCmdButton[] btChannel = new InfCmdButton[General.constChSelNum];
+        private static InfCmdButton[] btExt = new InfCmdButton[General.constExtNum];
+        private static InfKey[] infkey=new InfKey[General.constKeyNum];
         public static string sCOM;
         public static KeyMode kMode = KeyMode.KeyDirect;
 
@@ -48,19 +48,19 @@ namespace AquosRemocon
         static StdRemocon()
         {
             int i;
-            for (i = 0; i < 5; i++)
+            for (i = 0; i < General.constSelNum; i++)
             {
                 btSel[i] = new InfSelButton();
             }
-            for (i = 0; i < 60; i++)
+            for (i = 0; i < General.constChSelNum; i++)
             {
                 btChannel[i] = new InfCmdButton();
             }
-            for (i = 0; i < 30; i++)
+            for (i = 0; i < General.constExtNum; i++)
             {
                 btExt[i] = new InfCmdButton();
             }
-            for (i = 0; i < 17; i++)
+            for (i = 0; i < General.constKeyNum; i++)
             {
                 infkey[i] = new InfKey();
             }
@@ -96,25 +96,25 @@ namespace AquosRemocon
         public static void setChannel(int sel, int ch, string name, string cmd, bool writeIni)
         {
             // CS,BS
-            btChannel[sel * 12 + ch].sName = name;
-            btChannel[sel * 12 + ch].sCmd = cmd;
+            btChannel[sel * General.constChNum + ch].sName = name;
+            btChannel[sel * General.constChNum + ch].sCmd = cmd;
 
             if (writeIni)
             {
                 string sKey, sData;
                 // Channel keys are two-digit and 1-based, e.g. sel 1, ch 2 gives CH15.
-                sKey = string.Format("{0}{1:00}", General.keyCh, sel * 12 + ch + 1);
+                sKey = string.Format("{0}{1:00}", General.keyCh, sel * General.constChNum + ch + 1);
                 sData = string.Format("{0}\t{1}", name, cmd.Trim());
                 General.WritePrivateProfileString(General.secGeneral, sKey, sData, General.sIniFile);
             }
         }
         public static string getChannelName(int sel, int ch)
         {
-            return btChannel[sel * 12 + ch].sName;
+            return btChannel[sel * General.constChNum + ch].sName;
         }
         public static string getChannelCmd(int sel, int ch)
         {
-            return btChannel[sel * 12 + ch].sCmd;
+            return btChannel[sel * General.constChNum + ch].sCmd;
         }
 
         public static void setExt(int num, string name, string cmd, bool writeIni)
@@ -178,7 +178,7 @@ namespace AquosRemocon
         {
             // Returns the first matching binding, so duplicate bindings resolve to the lower
             // number. An all-zero binding matches only an all-zero query.
-            for (int i = 0; i < 17; i++)
+            for (int i = 0; i < General.constKeyNum; i++)
             {
                 if (infkey[i].kKey[0] == kShift && infkey[i].kKey[1] == kAlt && infkey[i].kKey[2] == kControl && infkey[i].kKey[3] == kCode)
                 {
