@@ -17,7 +17,7 @@ namespace AquosRemocon
 		/// Indexed 0..16 by TxCh number minus one; each row is shift, alt, control, key code, where
 		/// 0 means that part is unset.
 		/// </summary>
-		private int[][] iKey = new int[17][];
+		private int[][] iKey = new int[General.constKeyNum][];
 
 		private System.ComponentModel.IContainer components;
 
@@ -584,7 +584,7 @@ namespace AquosRemocon
 			// Published statically so the key input side can reach the open dialog.
 			Form3Instance = this ;
 			//配列生成
-			for(int i=0;i<17;i++)
+			for(int i=0;i<General.constKeyNum;i++)
 			{	
 				// Rows must exist before GetDefault writes into them through out parameters.
 				iKey[i] = new int[4];
@@ -595,10 +595,7 @@ namespace AquosRemocon
 		/// <summary> 割り当てボタン押下 </summary>
 		private void BtnAllocate_Click(object sender, System.EventArgs e)
 		{
-			System.Windows.Forms.Keys keycode ;
-			keycode = System.Windows.Forms.Keys.A ;
-
-			System.Windows.Forms.MessageBox.Show(keycode.ToString()) ;
+			System.Windows.Forms.MessageBox.Show(System.Windows.Forms.Keys.A.ToString()) ;
 		}
 
 		/// <summary> 閉じるボタン押下 </summary>
@@ -611,7 +608,7 @@ namespace AquosRemocon
 		private void BtnSave_Click(object sender, System.EventArgs e)
 		{
 			// Writes all 17 rows, including ones the user left unchanged.
-			for(int i=0;i<17;i++)
+			for(int i=0;i<General.constKeyNum;i++)
 			{	
 				StdRemocon.setKeyCode(i,iKey[i],true);
 			}
@@ -645,7 +642,7 @@ namespace AquosRemocon
 		/// </summary>
 		private void GetDefault()
 		{
-			for(int i=0;i<17;i++)
+			for(int i=0;i<General.constKeyNum;i++)
 			{	
 				StdRemocon.getKeyCode(i ,out iKey[i][0],out iKey[i][1],out iKey[i][2],out iKey[i][3]);			
 				setKeyString(i);
@@ -661,13 +658,13 @@ namespace AquosRemocon
 			if(txNowText != null)
 			{
 				// 表示されている対象情報を配列に格納
-				int ii = int.Parse(txNowText.Name.ToString().Substring(4,2)) - 1;
-				iKey[ii][0] = kShift;
-				iKey[ii][1] = kAlt;
-				iKey[ii][2] = kControl;
-				iKey[ii][3] = kCode;
+				int num = int.Parse(txNowText.Name.Substring(4,2)) - 1;
+				iKey[num][0] = kShift;
+				iKey[num][1] = kAlt;
+				iKey[num][2] = kControl;
+				iKey[num][3] = kCode;
 				// テキスト表示
-				setKeyString(ii);
+				setKeyString(num);
 			}
 		}	
 
