@@ -104,7 +104,7 @@ namespace AquosRemocon
         private void Send()
         {
             string resp;
-            int tmp;
+            int volume;
             while (bActive)
             {
                 lock (syncObject)
@@ -180,9 +180,9 @@ namespace AquosRemocon
                                 break;
                             case AquosMode.CommandGetVolume:
                                 // A reply that is not a number, such as an error message, leaves
-                                // tmp at 0, so the volume shows 0.
-                                int.TryParse(resp.Substring(0,resp.Length-1), out tmp);
-                                Form1.Form1Instance.SetVolume = tmp;
+                                // volume at 0, so 0 is shown.
+                                int.TryParse(resp.Substring(0,resp.Length-1), out volume);
+                                Form1.Form1Instance.SetVolume = volume;
                                 break;
                         }
                         // Cleared in finally so a failed command is not retried on the next pass.
