@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace AquosRemocon
 {
@@ -59,24 +60,24 @@ namespace AquosRemocon
                     // キーが押された
                     switch (lParam.vkCode)
                     {
-                        case 0x10:
-                        case 0xA0:
-                        case 0xA1:
-                        case 0x10000:
+                        case (int)Keys.ShiftKey:
+                        case (int)Keys.LShiftKey:
+                        case (int)Keys.RShiftKey:
+                        case (int)Keys.Shift:
                             // Stores the actual key code, not a flag, so left and right variants
                             // are distinct values in a binding.
                             kShift = lParam.vkCode;
                             break;
-                        case 0x12:
-                        case 0xA4:
-                        case 0xA5:
-                        case 0x40000:
+                        case (int)Keys.Menu:
+                        case (int)Keys.LMenu:
+                        case (int)Keys.RMenu:
+                        case (int)Keys.Alt:
                             kAlt = lParam.vkCode;
                             break;
-                        case 0x11:
-                        case 0xA2:
-                        case 0xA3:
-                        case 0x20000:
+                        case (int)Keys.ControlKey:
+                        case (int)Keys.LControlKey:
+                        case (int)Keys.RControlKey:
+                        case (int)Keys.Control:
                             kControl = lParam.vkCode;
                             break;
                         default:
@@ -96,29 +97,29 @@ namespace AquosRemocon
                     // キーが離された
                     switch (lParam.vkCode)
                     {
-                        case 0x10:
-                        case 0xA0:
-                        case 0xA1:
-                        case 0x10000:
+                        case (int)Keys.ShiftKey:
+                        case (int)Keys.LShiftKey:
+                        case (int)Keys.RShiftKey:
+                        case (int)Keys.Shift:
                             if (kShift == lParam.vkCode)
                             {
                                 kShift=0;
                             }
                             break;
-                        // The 0x40000 value is matched on key down but not here, so kAlt keeps
+                        // Keys.Alt is matched on key down but not here, so kAlt keeps
                         // that value after release.
-                        case 0x12:
-                        case 0xA4:
-                        case 0xA5:
+                        case (int)Keys.Menu:
+                        case (int)Keys.LMenu:
+                        case (int)Keys.RMenu:
                             if (kAlt == lParam.vkCode)
                             {
                                 kAlt = 0;
                             }
                             break;
-                        case 0x11:
-                        case 0xA2:
-                        case 0xA3:
-                        case 0x20000:
+                        case (int)Keys.ControlKey:
+                        case (int)Keys.LControlKey:
+                        case (int)Keys.RControlKey:
+                        case (int)Keys.Control:
                             if (kControl == lParam.vkCode)
                             {
                                 kControl = 0;
